@@ -100,10 +100,10 @@ namespace VALRELIO.StudioAddin.IStudioIntegration.ServiceImpl
                 String fullName = item.FullName;
                 if (parentNodeFullName != null)
                 {
-                    // Sorted order puts descendants right after their ancestor, so "A.B" and
-                    // "A.B.C" are skipped after "A"; the "." keeps "AB" from counting as a child
+                    // A node below any top-level node already taken is skipped, since sorting can
+                    // put "A_B" between "A" and "A.B"; the "." keeps "AB" from counting as a child
                     // of "A".
-                    if (fullName.StartsWith(parentNodeFullName + "."))
+                    if (rootNodes.Any(root => fullName.StartsWith(root.FullName + ".")))
                         continue;
                 }
                 parentNodeFullName = fullName;
