@@ -72,6 +72,8 @@ namespace VALRELIO.StudioAddin.IStudioIntegration.Tests
 
             IModelTreeNode b = Assert.Single(service.GetModuleTreeNodes(Address, "A"));
             Assert.Equal("A.B", b.FullName);
+            Assert.False(b.HasChildren);
+            b = Assert.Single(service.GetModuleTreeNodes(Address, "A", true));
             Assert.Equal(new[] { "A.B.C" }, FullNames(b.Children));
             Assert.Empty(service.GetModuleTreeNodes(Address, "Missing"));
         }

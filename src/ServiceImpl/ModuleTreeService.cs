@@ -54,7 +54,7 @@ namespace VALRELIO.StudioAddin.IStudioIntegration.ServiceImpl
             // Sorting gives each level its children in full-name order.
             var allOrderNodes = allNodes.OrderBy(item => item.FullName);
             // Nodes are returned below the parent; the parent node itself is never returned.
-            return ListToTree(allOrderNodes, parentFullName);
+            return ListToTree(allOrderNodes, parentFullName, recursive);
         }
 
         #endregion
@@ -120,8 +120,9 @@ namespace VALRELIO.StudioAddin.IStudioIntegration.ServiceImpl
         /// </summary>
         /// <param name="allOrderNodes"></param>
         /// <param name="parentFullName"></param>
+        /// <param name="recursive">false takes the direct children alone, without their subtrees</param>
         /// <returns></returns>
-        private InternalModuleTreeNode[] ListToTree(IOrderedEnumerable<InternalModuleTreeNode> allOrderNodes, string parentFullName)
+        private InternalModuleTreeNode[] ListToTree(IOrderedEnumerable<InternalModuleTreeNode> allOrderNodes, string parentFullName, bool recursive = true)
         {
             List<InternalModuleTreeNode> childNodes = new List<InternalModuleTreeNode>();
             foreach (var item in allOrderNodes)
@@ -137,8 +138,11 @@ namespace VALRELIO.StudioAddin.IStudioIntegration.ServiceImpl
                     string unParentFullName = fullName.Substring(parentFullName.Length + 1);//子节点名称
                     if (!String.IsNullOrEmpty(unParentFullName) && unParentFullName.LastIndexOf('.') == -1)
                     {
-                        var childChildNodes = ListToTree(allOrderNodes, fullName);
-                        item.AddNode(childChildNodes);
+                        if (recursive)
+                        {
+                            var childChildNodes = ListToTree(allOrderNodes, fullName);
+                            item.AddNode(childChildNodes);
+                        }
                         childNodes.Add(item);
                     }
                 }
