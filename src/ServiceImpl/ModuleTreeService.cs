@@ -29,10 +29,10 @@ namespace VALRELIO.StudioAddin.IStudioIntegration.ServiceImpl
         public IModelTree GetModuleTree(RemoteAddress address)
         {
             TreeClient treeClient = new TreeClient();
-            string serivceUrl = ToUrl(address);
+            string serviceUrl = ToUrl(address);
             // The "all" filter is sent as the last query argument; the returned flat list is
             // nested locally by full name.
-            VALRELIOWs.ModelTree[] nodes = treeClient.QueryAllNodes(serivceUrl, ALL);
+            VALRELIOWs.ModelTree[] nodes = treeClient.QueryAllNodes(serviceUrl, ALL);
             IList<InternalModuleTreeNode> allNodes = ConvertToLocalNodes(nodes);
             InternalModuleTree tree = new InternalModuleTree();
             tree.AddNode(ListToTree(allNodes));
@@ -48,8 +48,8 @@ namespace VALRELIO.StudioAddin.IStudioIntegration.ServiceImpl
         public IModelTreeNode[] GetModuleTreeNodes(RemoteAddress address, string parentFullName, bool recursive = false)
         {
             TreeClient treeClient = new TreeClient();
-            string serivceUrl = ToUrl(address);
-            VALRELIOWs.ModelTree[] nodes = treeClient.QueryNodesByParentFullCode(serivceUrl, parentFullName, ALL);
+            string serviceUrl = ToUrl(address);
+            VALRELIOWs.ModelTree[] nodes = treeClient.QueryNodesByParentFullCode(serviceUrl, parentFullName, ALL);
             IList<InternalModuleTreeNode> allNodes = ConvertToLocalNodes(nodes);
             // Sorting gives each level its children in full-name order.
             var allOrderNodes = allNodes.OrderBy(item => item.FullName);
