@@ -18,11 +18,11 @@ namespace VALRELIO.StudioAddin.IStudioIntegration.ServiceImpl.Model
             get { return _nodes.ToArray(); }
         }
 
-        public void AddNode(params InternalModuleTreeNode[] node)
+        public void AddNode(params InternalModuleTreeNode[] nodes)
         {
             // A null array is ignored; null items inside it are not filtered.
-            if (node == null) return;
-            Array.ForEach(node, item =>
+            if (nodes == null) return;
+            Array.ForEach(nodes, item =>
             {
                 // Duplicates are skipped, so adding the same node twice keeps one entry and one
                 // Parent assignment.
@@ -39,9 +39,9 @@ namespace VALRELIO.StudioAddin.IStudioIntegration.ServiceImpl.Model
             });
         }
 
-        public void RemoveNode(params InternalModuleTreeNode[] node)
+        public void RemoveNode(params InternalModuleTreeNode[] nodes)
         {
-            Array.ForEach(node, item =>
+            Array.ForEach(nodes, item =>
             {
                 _nodes.Remove(item);
             });
