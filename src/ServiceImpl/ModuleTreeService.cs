@@ -135,8 +135,8 @@ namespace VALRELIO.StudioAddin.IStudioIntegration.ServiceImpl
                 {
                     // Whatever follows "parent." must contain no further dot, so only direct
                     // children are taken; "A.B" counts under "A" but "A.B.C" does not.
-                    string unParentFullName = fullName.Substring(parentFullName.Length + 1);//子节点名称
-                    if (!String.IsNullOrEmpty(unParentFullName) && unParentFullName.LastIndexOf('.') == -1)
+                    string childName = fullName.Substring(parentFullName.Length + 1);//子节点名称
+                    if (!String.IsNullOrEmpty(childName) && childName.LastIndexOf('.') == -1)
                     {
                         if (recursive)
                         {
